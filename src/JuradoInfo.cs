@@ -1,0 +1,108 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class JuradoInfo
+{
+    private const string USER_DATA_KEY = "JURADO_DATA_KEY";
+
+    public int idAvaliador;
+    public string ip = string.Empty;
+    public string senha = string.Empty;
+    public string regNornevelAvaliador = string.Empty;
+    public string nomeAvaliador = string.Empty;
+    public string estadoId = string.Empty;
+    public string codigoEvento;
+    public string tipoEvento = string.Empty;
+    public string categoriaEvento = string.Empty;
+    public string nomeEvento;
+    public string totalCategorias;
+    public string totalATetas;
+    public string codigoEvento_1;
+    public string nomeEvento_1;
+    public string totalCategorias_1;
+    public string totalATetas_1;
+    public string codigoEvento_2;
+    public string nomeEvento_2;
+    public string totalCategorias_2;
+    public string totalATetas_2;
+    public string codigoEventoEscolhido;
+
+    private static readonly JuradoInfo juradoInfo = new JuradoInfo();
+
+    public static JuradoInfo getJuradoInfo()
+    {             
+        return juradoInfo;
+    }
+
+    public string ToJSON()
+    {
+        string json = JsonUtility.ToJson(this);
+
+        return json;
+    }
+                
+    //--------------------------------------------------------
+    public void load()
+    {
+        FromJSON(PlayerPrefs.GetString(USER_DATA_KEY));
+                
+    }
+        
+    //--------------------------------------------------------
+    public void FromJSON(string json)
+    {
+        JuradoInfo juradoInfo = JsonUtility.FromJson<JuradoInfo>(json);
+        if (juradoInfo == null)
+        {
+            juradoInfo = new JuradoInfo();
+        }
+                
+        preenche(juradoInfo);
+    }
+
+    private void preenche(JuradoInfo mU)
+    {
+        idAvaliador = mU.idAvaliador;
+        ip = mU.ip;
+        senha = mU.senha;
+        regNornevelAvaliador = mU.regNornevelAvaliador;
+        nomeAvaliador = mU.nomeAvaliador;
+        estadoId = mU.estadoId;
+        codigoEvento = mU.codigoEvento;
+        categoriaEvento = mU.categoriaEvento;
+        nomeEvento = mU.nomeEvento;
+        totalCategorias = mU.totalCategorias;
+        totalATetas = mU.totalATetas;
+        codigoEvento_1 = mU.codigoEvento_1;
+        nomeEvento_1 = mU.nomeEvento_1;
+        totalCategorias_1 = mU.totalCategorias_1;
+        totalATetas_1 = mU.totalATetas_1;
+        codigoEvento_2 = mU.codigoEvento_2;
+        nomeEvento_2 = mU.nomeEvento_2;
+        totalCategorias_2 = mU.totalCategorias_2;
+        totalATetas_2 = mU.totalATetas_2;
+        codigoEventoEscolhido = mU.codigoEventoEscolhido;
+        tipoEvento = mU.tipoEvento;
+    }
+        
+    //--------------------------------------------------------
+    public void save()
+    {
+        PlayerPrefs.SetString(USER_DATA_KEY, JsonUtility.ToJson(this));
+    }
+        
+    //--------------------------------------------------------
+    public void delete()
+    {
+        PlayerPrefs.DeleteKey(USER_DATA_KEY);
+        clearData();
+    }
+        
+    //--------------------------------------------------------
+    public void clearData()
+    {
+        preenche(new JuradoInfo());
+    }
+
+}

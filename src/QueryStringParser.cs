@@ -1,0 +1,68 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+public class QueryStringParser
+{   
+    private static List<Dictionary<string, string>> listOfParameters = new List<Dictionary<string, string>>();
+    
+    public static void Init(string queryString)
+    {
+        listOfParameters.Clear();
+        
+        try
+        {
+            string[] rawParameters = queryString.Split('&');
+            
+            foreach (string parameter in rawParameters)
+            {
+                string[] keyAndValuePair = parameter.Split('=');
+                
+                Dictionary<string, string> listOfPairs = new Dictionary<string, string>();
+                
+                listOfPairs.Add(keyAndValuePair[0], keyAndValuePair[1]);
+                
+                listOfParameters.Add(listOfPairs);
+            }
+        } 
+        catch (Exception e) 
+        {
+            Debug.Log(e.ToString());
+        }
+    }
+
+    public static string GetString(string key)
+    {
+        foreach (Dictionary<string, string> listOfPairs in listOfParameters)
+        {
+            if (listOfPairs.ContainsKey(key))
+            {
+                string value = string.Empty;
+                
+                listOfPairs.TryGetValue(key, out value);
+                
+                return value;
+            }
+        }
+        
+        return string.Empty;
+    }
+    
+    public static int GetInt(string key)
+    {
+        string parametro = GetString(key);
+        return int.Parse(parametro);
+    }    
+    
+    public static float GetFloat(string key)
+    {
+        string parametro = GetString(key);
+        return float.Parse(parametro);
+    }
+    
+    public static bool GetBool(string key)
+    {
+        string parametro = GetString(key);
+        return bool.Parse(parametro);
+    }
+}
