@@ -57,7 +57,18 @@ public class PanelLoginCtrl : MonoBehaviour
     }
     public void onButtonConectionTest()
     {
-      
+        PacServicesAPI.GetAPI().Get(ProtocalCommand.HELLO.Replace("#GAME_ID#", AppInfo.appNameID), (response) =>
+        {
+            QueryStringParser.Init(response);
+            if (QueryStringParser.GetString("STATUS") == PacServicesAPI.REQUEST_SUCCESS)
+            {
+                MessageDialogCreator.ShowMessageDialog("", "Conexão OK", "Ok", null, null);
+            }
+            else
+            {
+                MessageDialogCreator.ShowMessageDialog("", "Sem conexão com o servidor.", "Ok", null, null);
+            }
+        });
     }
     
     
