@@ -220,7 +220,14 @@ public static class Program
         string linha;
         while ((linha = Console.ReadLine()) != null)
         {
-            Cena.Executa(linha);
+            try
+            {
+                Cena.Executa(linha);
+            }
+            catch (Exception e)
+            {
+                Debug.Log(e);
+            }
         }
     }
 }
