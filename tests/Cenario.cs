@@ -72,6 +72,7 @@ public abstract class Cenario : IDisposable
 
     protected void Nota(string sessao, int jurado, int atleta, string nota)
     {
-        Assert.Equal("STATUS=SUCCESS", Pede("?ACTION=SET_NOTA_ATLETA_POOMSE&USER_ID=" + sessao + "&CUR_ID=" + atleta + "&JURADO_ID=" + jurado + "&NOTA=" + nota));
+        string comando = ProtocalCommand.SET_NOTA_ATLETA_POOMSE.Replace("#USER_ID#", sessao).Replace("#ESTADO#", "1");
+        Assert.Equal("STATUS=SUCCESS", Pede(comando.Replace("#CUR_ID#", "" + atleta).Replace("#JURADO_ID#", "" + jurado).Replace("#NOTA#", nota)));
     }
 }
