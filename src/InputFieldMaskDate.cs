@@ -74,7 +74,7 @@ public class InputFieldMaskDate : MonoBehaviour
                 mes = int.Parse(text.Substring(3, 2)); 
                 ano = int.Parse(text.Substring(6, 4)); 
                 
-                if (mes > 0 && mes <= 12 && dia > 0 && dia <= daysOfMont[mes-1] && (ano > 1920))
+                if (mes > 0 && mes <= 12 && dia > 0 && dia <= daysOfMont[mes-1] + (mes == 2 && DateTime.IsLeapYear(ano) ? 1 : 0) && (ano > 1920))
                 {
                     return;
                 }

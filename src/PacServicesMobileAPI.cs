@@ -42,7 +42,7 @@ public class PacServicesMobileAPI : MonoBehaviour
     
     private void OnGetApplicationAddress(string response)
     {
-        QueryStringParser.Init(response.Trim());
+        QueryStringParser.Init((response ?? string.Empty).Trim());
         
         if (QueryStringParser.GetString("STATUS") == "SUCCESS")
         {
@@ -71,7 +71,7 @@ public class PacServicesMobileAPI : MonoBehaviour
     
     private void OnSendHello(string response)
     {   
-        QueryStringParser.Init(response.Trim());
+        QueryStringParser.Init((response ?? string.Empty).Trim());
         
         if (QueryStringParser.GetString("STATUS") == "SUCCESS")
         {
@@ -91,7 +91,7 @@ public class PacServicesMobileAPI : MonoBehaviour
     
     private void OnChallenge(string response)
     {
-        QueryStringParser.Init(response.Trim());
+        QueryStringParser.Init((response ?? string.Empty).Trim());
         
         if (QueryStringParser.GetString("STATUS") == "SUCCESS" && 
             QueryStringParser.GetString("MESSAGE") == PacServicesAPI.AUTHENTICATION_SUCCESS)

@@ -33,8 +33,8 @@ public class PanelLoginCtrl : MonoBehaviour
         jurado.senha = IFPassword.text;
         
         string url = ProtocalCommand.USER_LOGIN_POOMSE.Replace("#USER_ID#", PacServicesAPI.sessionId);
-        url = url.Replace("#LOGIN#", jurado.regNornevelAvaliador);
-        url = url.Replace("#SENHA#", jurado.senha);
+        url = url.Replace("#LOGIN#", Uri.EscapeDataString(jurado.regNornevelAvaliador));
+        url = url.Replace("#SENHA#", Uri.EscapeDataString(jurado.senha));
         url = url.Replace("#ESTADO#", "0");
         PanelLoadingController.Show();
         PacServicesAPI.GetAPI().Get(url, (response) =>

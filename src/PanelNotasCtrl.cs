@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -474,7 +475,7 @@ public class PanelNotasCtrl : MonoBehaviour
             TxNota.text = "10.0";
         }
         
-        if (double.TryParse(TxNota.text, out zeroDez))
+        if (double.TryParse(TxNota.text, NumberStyles.Float, CultureInfo.InvariantCulture, out zeroDez))
         {
             if (zeroDez - decrescimo > 5)
             {
@@ -486,7 +487,7 @@ public class PanelNotasCtrl : MonoBehaviour
                 zeroDez = 5;
             }
         }
-        TxNota.text =zeroDez.ToString("F2");
+        TxNota.text =zeroDez.ToString("F2", CultureInfo.InvariantCulture);
     }
 
     public void onButtonResetClicked()

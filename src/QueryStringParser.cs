@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 public class QueryStringParser
@@ -16,7 +17,11 @@ public class QueryStringParser
             
             foreach (string parameter in rawParameters)
             {
-                string[] keyAndValuePair = parameter.Split('=');
+                string[] keyAndValuePair = parameter.Split(new char[] { '=' }, 2);
+                if (keyAndValuePair.Length < 2)
+                {
+                    continue;
+                }
                 
                 Dictionary<string, string> listOfPairs = new Dictionary<string, string>();
                 
@@ -57,7 +62,7 @@ public class QueryStringParser
     public static float GetFloat(string key)
     {
         string parametro = GetString(key);
-        return float.Parse(parametro);
+        return float.Parse(parametro, CultureInfo.InvariantCulture);
     }
     
     public static bool GetBool(string key)

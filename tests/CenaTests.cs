@@ -24,8 +24,12 @@ public class CenaTests : Cenario
         Faz("type IFData 25122020");
         Assert.Contains("texto TextMask: 25/12/2020", Tela);
         Assert.DoesNotContain("messageBox", Tela);
+        Faz("type IFData 29022024");
+        Assert.DoesNotContain("messageBox", Tela);
 
-        Faz("type IFData 30022020");
+        Faz("type IFData 29022023");
+        Assert.Contains("Esta Data: 29/02/2023 não parece", Tela);
+        Faz("click buttonOk", "type IFData 30022020");
         Assert.Contains("texto messageBoxLabel: Esta Data: 30/02/2020 não parece ser válida !", Tela);
         Faz("click buttonOk");
         Assert.DoesNotContain("messageBox", Tela);
@@ -64,7 +68,7 @@ public class CenaTests : Cenario
     }
 
     [Fact]
-    public void QueryStringParserLeOPrimeiroParEParaNoParSemValor()
+    public void QueryStringParserLeOPrimeiroParEPulaOParSemValor()
     {
         QueryStringParser.Init("STATUS=SUCCESS&TOTAL=3&STATUS=FAIL");
         Assert.Equal("SUCCESS", QueryStringParser.GetString("STATUS"));
@@ -73,7 +77,7 @@ public class CenaTests : Cenario
 
         QueryStringParser.Init("A=1&QUEBRADO&B=2");
         Assert.Equal("1", QueryStringParser.GetString("A"));
-        Assert.Equal(string.Empty, QueryStringParser.GetString("B"));
+        Assert.Equal("2", QueryStringParser.GetString("B"));
         Assert.Equal(string.Empty, QueryStringParser.GetString("TOTAL"));
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -32,6 +33,7 @@ public abstract class Cenario : IDisposable
     public void Dispose()
     {
         Console.SetOut(saida);
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         servidor.Stop();
     }
 

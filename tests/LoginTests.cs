@@ -10,6 +10,20 @@ public class LoginTests : Cenario
         Assert.Contains("Session Opened", Log);
         Assert.Equal(servidor.Address + AppInfo.urlService, AppInfo.urlAddrss);
         Assert.Contains("PanelLogin", Tela);
+
+        // the IP provider can't be reached: the retries end with no answer, and no exception
+        servidor.Stop();
+        Cena.Monta();
+        PlayerLoop.Run(0.5f);
+        Assert.DoesNotContain("Exception", Log);
+        Assert.Contains("PanelLogin", Tela);
+    }
+
+    [Fact]
+    public void SenhaComCaracteresDeUrlEntra()
+    {
+        Faz("type IFLogin 1004", "type IFPassword juiz&4", "click buttonLogin");
+        Assert.Contains("PanelSelecao", Tela);
     }
 
     [Fact]

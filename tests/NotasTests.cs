@@ -1,3 +1,4 @@
+using System.Globalization;
 using Xunit;
 
 public class NotasTests : Cenario
@@ -51,6 +52,19 @@ public class NotasTests : Cenario
         Assert.Contains("texto TxNota: 5.00", Tela);
         Faz("click buttonReset");
         Assert.Contains("texto TxNota: 10.00", Tela);
+    }
+
+    [Fact]
+    public void AparelhoComVirgulaDecimalMandaANotaComPonto()
+    {
+        CultureInfo virgula = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        virgula.NumberFormat.NumberDecimalSeparator = ",";
+        virgula.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = virgula;
+        Faz("click buttonEvento", "wait 0.5", "click buttonMenos3");
+        Assert.Contains("texto TxNota: 9.70", Tela);
+        Faz("click buttonEnviar", "click buttonConfirmationTrue");
+        Assert.Contains("Nota Registrada.", Tela);
     }
 
     [Fact]
