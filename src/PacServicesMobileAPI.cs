@@ -48,11 +48,11 @@ public class PacServicesMobileAPI : MonoBehaviour
         {
             urlFirstServer = QueryStringParser.GetString("ADDRESS") + AppInfo.urlService;
                         
-            OpenSessionOpenSession();
+            OpenSession();
         }
     }
     
-    public void OpenSessionOpenSession()
+    public void OpenSession()
     {
         if (!sessionOpened)
         {
