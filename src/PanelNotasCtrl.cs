@@ -72,12 +72,12 @@ public class PanelNotasCtrl : MonoBehaviour
             {
                 foto.gameObject.SetActive(true);
                 semFoto.gameObject.SetActive(false);
-                Texture2D texture2 = new Texture2D(2, 2);
+                Texture2D texture = new Texture2D(2, 2);
                 Debug.Log("Foto size: " + UserInfo.getUserInfo().getPhotoBytes().Length);
-                texture2.LoadImage(UserInfo.getUserInfo().getPhotoBytes());
-                Debug.Log("Photo: " + texture2 + " - " + texture2.format + " - " + texture2.name + " - " +
-                          texture2.height + " - " + texture2.width);
-                foto.sprite = Sprite.Create(texture2, new Rect(0.0f, 0.0f, texture2.width, texture2.height), new Vector2(0.5f, 0.5f), 100.0f);
+                texture.LoadImage(UserInfo.getUserInfo().getPhotoBytes());
+                Debug.Log("Photo: " + texture + " - " + texture.format + " - " + texture.name + " - " +
+                          texture.height + " - " + texture.width);
+                foto.sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2(0.5f, 0.5f), 100.0f);
             }
             else
             {
