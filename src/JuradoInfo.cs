@@ -61,29 +61,29 @@ public class JuradoInfo
         preenche(juradoInfo);
     }
 
-    private void preenche(JuradoInfo mU)
+    private void preenche(JuradoInfo origem)
     {
-        idAvaliador = mU.idAvaliador;
-        ip = mU.ip;
-        senha = mU.senha;
-        regNornevelAvaliador = mU.regNornevelAvaliador;
-        nomeAvaliador = mU.nomeAvaliador;
-        estadoId = mU.estadoId;
-        codigoEvento = mU.codigoEvento;
-        categoriaEvento = mU.categoriaEvento;
-        nomeEvento = mU.nomeEvento;
-        totalCategorias = mU.totalCategorias;
-        totalATetas = mU.totalATetas;
-        codigoEvento_1 = mU.codigoEvento_1;
-        nomeEvento_1 = mU.nomeEvento_1;
-        totalCategorias_1 = mU.totalCategorias_1;
-        totalATetas_1 = mU.totalATetas_1;
-        codigoEvento_2 = mU.codigoEvento_2;
-        nomeEvento_2 = mU.nomeEvento_2;
-        totalCategorias_2 = mU.totalCategorias_2;
-        totalATetas_2 = mU.totalATetas_2;
-        codigoEventoEscolhido = mU.codigoEventoEscolhido;
-        tipoEvento = mU.tipoEvento;
+        idAvaliador = origem.idAvaliador;
+        ip = origem.ip;
+        senha = origem.senha;
+        regNornevelAvaliador = origem.regNornevelAvaliador;
+        nomeAvaliador = origem.nomeAvaliador;
+        estadoId = origem.estadoId;
+        codigoEvento = origem.codigoEvento;
+        categoriaEvento = origem.categoriaEvento;
+        nomeEvento = origem.nomeEvento;
+        totalCategorias = origem.totalCategorias;
+        totalATetas = origem.totalATetas;
+        codigoEvento_1 = origem.codigoEvento_1;
+        nomeEvento_1 = origem.nomeEvento_1;
+        totalCategorias_1 = origem.totalCategorias_1;
+        totalATetas_1 = origem.totalATetas_1;
+        codigoEvento_2 = origem.codigoEvento_2;
+        nomeEvento_2 = origem.nomeEvento_2;
+        totalCategorias_2 = origem.totalCategorias_2;
+        totalATetas_2 = origem.totalATetas_2;
+        codigoEventoEscolhido = origem.codigoEventoEscolhido;
+        tipoEvento = origem.tipoEvento;
     }
         
     //--------------------------------------------------------

@@ -54,22 +54,22 @@ public class UserInfo
         preenche(userInfo);
     }
 
-    private void preenche(UserInfo mU)
+    private void preenche(UserInfo origem)
     {
-        idRegistro = mU.idRegistro;
-        faiId = mU.faiId;
-        indice = mU.indice;
-        estadoId = mU.estadoId;
-        categoria = mU.categoria;
-        graduacao = mU.graduacao;
-        atletaName = mU.atletaName;
-        atletaName1 = mU.atletaName1;
-        atletaName2 = mU.atletaName2;
-        academiaName = mU.academiaName;
-        poomse1 = mU.poomse1;
-        poomse2 = mU.poomse2;
-        poomse3 = mU.poomse3;
-        photo = mU.photo;
+        idRegistro = origem.idRegistro;
+        faiId = origem.faiId;
+        indice = origem.indice;
+        estadoId = origem.estadoId;
+        categoria = origem.categoria;
+        graduacao = origem.graduacao;
+        atletaName = origem.atletaName;
+        atletaName1 = origem.atletaName1;
+        atletaName2 = origem.atletaName2;
+        academiaName = origem.academiaName;
+        poomse1 = origem.poomse1;
+        poomse2 = origem.poomse2;
+        poomse3 = origem.poomse3;
+        photo = origem.photo;
     }
 
     //--------------------------------------------------------
