@@ -112,11 +112,11 @@ public class InputFieldMask : MonoBehaviour
     private int calcularDigito(string str, int[] peso)
     {
         int soma = 0;
-        int index = 0;
+        int digito = 0;
         for (int indiceDoPeso = str.Length - 1; indiceDoPeso >= 0; indiceDoPeso--)
         {
-            index = int.Parse(str.Substring(indiceDoPeso, 1));
-            soma += index * peso[peso.Length - str.Length + indiceDoPeso];
+            digito = int.Parse(str.Substring(indiceDoPeso, 1));
+            soma += digito * peso[peso.Length - str.Length + indiceDoPeso];
         }
 
         soma = 11 - (soma % 11);
