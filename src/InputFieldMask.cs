@@ -92,7 +92,6 @@ public class InputFieldMask : MonoBehaviour
             if (text.Length == 14)
             {
                 string tmp = text.Replace(".", string.Empty);
-                tmp = tmp.Replace(".", string.Empty);
                 tmp = tmp.Replace("-", string.Empty);
                                 
                 Debug.Log(text);
