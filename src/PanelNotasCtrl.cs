@@ -146,7 +146,7 @@ public class PanelNotasCtrl : MonoBehaviour
             QueryStringParser.Init(response);
             if (QueryStringParser.GetString("STATUS").Contains("SUCCESS"))
             {
-                if (UserInfo.getUserInfo().faiId <= 10 || JuradoInfo.getJuradoInfo().tipoEvento == "3")
+                if (UserInfo.getUserInfo().faiId <= 10 || JuradoInfo.getJuradoInfo().tipoEvento == "" + (int)UserInfo.Eventos.Kyopa_Poomsae_Individual)
                 {
                     switch (QueryStringParser.GetString("TOTAL_NOTAS"))
                     {
@@ -271,7 +271,7 @@ public class PanelNotasCtrl : MonoBehaviour
             QueryStringParser.Init(response);
             if (QueryStringParser.GetString("STATUS").Contains("SUCCESS"))
             {
-                if (UserInfo.getUserInfo().faiId <= 10 || JuradoInfo.getJuradoInfo().tipoEvento == "3")
+                if (UserInfo.getUserInfo().faiId <= 10 || JuradoInfo.getJuradoInfo().tipoEvento == "" + (int)UserInfo.Eventos.Kyopa_Poomsae_Individual)
                 {
                     if (QueryStringParser.GetString("TOTAL_NOTAS") != "3")
                     {
