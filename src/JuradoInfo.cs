@@ -37,9 +37,7 @@ public class JuradoInfo
 
     public string ToJSON()
     {
-        string json = JsonUtility.ToJson(this);
-
-        return json;
+        return JsonUtility.ToJson(this);
     }
                 
     //--------------------------------------------------------

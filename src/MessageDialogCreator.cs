@@ -64,7 +64,6 @@ public class MessageDialogCreator : MonoBehaviour
     {
         GameObject canvasMessageDialog = (GameObject)GameObject.Instantiate(Resources.Load("MessageDialog/CanvasMessageDialog"));
 
-        MessageDialog messageDialog = canvasMessageDialog.GetComponent<MessageDialog>();
-        return messageDialog;
+        return canvasMessageDialog.GetComponent<MessageDialog>();
     }
 }

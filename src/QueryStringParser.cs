@@ -55,19 +55,16 @@ public class QueryStringParser
     
     public static int GetInt(string key)
     {
-        string parametro = GetString(key);
-        return int.Parse(parametro);
+        return int.Parse(GetString(key));
     }    
     
     public static float GetFloat(string key)
     {
-        string parametro = GetString(key);
-        return float.Parse(parametro, CultureInfo.InvariantCulture);
+        return float.Parse(GetString(key), CultureInfo.InvariantCulture);
     }
     
     public static bool GetBool(string key)
     {
-        string parametro = GetString(key);
-        return bool.Parse(parametro);
+        return bool.Parse(GetString(key));
     }
 }
